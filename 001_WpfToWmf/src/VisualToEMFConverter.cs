@@ -1,0 +1,70 @@
+using System;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows;
+using System.Windows.Media;
+using Point = System.Windows.Point;
+using Rect = System.Windows.Rect;
+
+namespace WpfToWmf
+{
+    public class VisualToEMFConverter
+    {
+        public static void SaveAsEmf(Metafile metafile, Stream stream)
+        {
+            var hEmf = metafile.GetHenhmetafile();
+            if (!hEmf.Equals(new IntPtr(0)))
+            {
+                int handle = hEmf.ToInt32();
+                int bufferSize = NativeMethods.GetEnhMetaFileBits(handle, 0, null);
+                byte[] buffer = new byte[bufferSize];
+                int success = NativeMethods.GetEnhMetaFileBits(handle, bufferSize, buffer);
+                if (success <= 0)
+                {
+                    throw new SystemException("Fail");
+                }
+                stream.Write(buffer, 0, bufferSize);
+                NativeMethods.DeleteEnhMetaFile(hEmf);
+            }
+        }
+        
+        
+
+        /// <summary>
+        /// Uses a native copy procedure to create a 'new' handle for the supplied metafile. This new handle is
+        /// put on the clipboard in EMF format.
+        /// </summary>
+        /// <param name="metafile"></param>
+        /// <param name="clipboardOwnerWindow"></param>
+        public static void PutEnhMetafileOnClipboard(Metafile metafile, Window clipboardOwnerWindow)
+        {
+            IntPtr hEmf = metafile.GetHenhmetafile();
+            if (!hEmf.Equals(new IntPtr(0)))
+            {
+                IntPtr hEmfClip = NativeMethods.CopyEnhMetaFile(hEmf, new IntPtr(0));
+                if (!hEmfClip.Equals(new IntPtr(0)))
+                {
+                    if (NativeMethods.OpenClipboard(((System.Windows.Interop.IWin32Window)clipboardOwnerWindow.OwnerAsWin32()).Handle))
+                    {
+                        if (NativeMethods.EmptyClipboard())
+                        {
+                            // 14 = CF_ENHMETAFILE
+                            NativeMethods.SetClipboardData(14, hEmfClip);
+                            NativeMethods.CloseClipboard();
+                        }
+                    }
+                }
+                NativeMethods.DeleteEnhMetaFile(hEmf);
+            }
+        }
+        public static Metafile CreateEmptyMetafile()
+        {
+            using (var tempStream = new MemoryStream())
+            using (var nullGraphics = System.Drawing.Graphics.FromHwndInternal(IntPtr.Zero))
+            {
+                var nullGraphicsHandle = nullGraphics.GetHdc();
+                return new Metafile(tempStream, nullGraphicsHandle, EmfType.EmfPlusDual);
+            }
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Windows;
+
+namespace Export
+{
+    public class Clipboard
+    {
+        private static string GetHtmlText(string htmlFragment)
+        {
+            const string Version = "Version:0.9\r\n";
+            const string StartHTML = "StartHTML:{0:D8}\r\n";
+            const string EndHTML = "EndHTML:{1:D8}\r\n";
+            const string StartFragment = "StartFragment:{2:D8}\r\n";
+            const string EndFragment = "EndFragment:{3:D8}\r\n";
+            const string Head = "<html>\r\n<head>\r\n<title>HTML clipboard</title>\r\n</head>\r\n<body>\r\n<!--StartFragment-->";
+            const string Tail = "<!--EndFragment-->\r\n</body>\r\n</html>\r\n";
+
+            string header = string.Format(Version + StartHTML + EndHTML + StartFragment + EndFragment, 0, 0, 0, 0);
+
+            var enconding = System.Text.Encoding.UTF8;
+            int startHtmlCount = enconding.GetByteCount(header);
+            int headCount = enconding.GetByteCount(Head);
+            int middleMountOfBytes = enconding.GetByteCount(htmlFragment);
+            int tailCount = enconding.GetByteCount(Tail);
+
+            var headerBuilder = new System.Text.StringBuilder();
+
+            headerBuilder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, Version + StartHTML + EndHTML + StartFragment + EndFragment,
+                startHtmlCount, startHtmlCount + headCount + middleMountOfBytes + tailCount, startHtmlCount + headCount, startHtmlCount + headCount + middleMountOfBytes));
+
+            headerBuilder.Append(Head).Append(htmlFragment).Append(Tail);
+
+            return headerBuilder.ToString();
+        }
+
+        private static string GetHtmlBody(string[,] table)
+        {
+            System.Text.StringBuilder htmlFragment = new System.Text.StringBuilder();
+            htmlFragment.AppendLine("<table style = \"font - size:11px; font - family:Verdana\">");
+
+            int rows = table.GetLength(0);
+            int columns = table.GetLength(1);
+
+            for (int i = 0; i < rows; i++)
+            {
+                htmlFragment.AppendLine("<tr>");
+                for (int j = 0; j < columns; j++)
+                {
+                    htmlFragment.AppendLine("<td>" + table[i, j] + "</td>");
+                }
+                htmlFragment.AppendLine("</tr>");
+            }
+            htmlFragment.AppendLine("</table><br/>");
+
+            return htmlFragment.ToString();
+        }
+
+        public static void Send(string[,] table)
+        {
+            System.Windows.Clipboard.SetText(GetHtmlText(GetHtmlBody(table)), TextDataFormat.Html);
+        }
+
+        public static void Send(FrameworkElement control, RenderTargetBitmapOptions options)
+        {
+            System.Windows.Clipboard.SetImage(PdfGDI.GetRenderBitmap(control, options));
+        }
+    }
+}
