@@ -130,7 +130,7 @@ namespace Export
         public static RenderTargetBitmap GetRenderBitmap(FrameworkElement source, RenderTargetBitmapOptions options)
         {
             double width = options.DpiX;
-            double height = options.DpiX;
+            double height = options.DpiY;
 
             if (source == null)
                 return null;
