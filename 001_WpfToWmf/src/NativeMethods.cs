@@ -6,7 +6,7 @@ namespace WpfToWmf
     internal static class NativeMethods
     {
         [DllImport("gdi32.dll")]
-        public static extern int GetEnhMetaFileBits(int hemf, int cbBuffer, byte[] lpbBuffer);
+        public static extern int GetEnhMetaFileBits(IntPtr hemf, int cbBuffer, byte[] lpbBuffer);
 
         [DllImport("gdi32.dll")]
         public static extern bool DeleteEnhMetaFile(IntPtr hemf);

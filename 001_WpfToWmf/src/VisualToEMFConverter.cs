@@ -15,16 +15,21 @@ namespace WpfToWmf
             var hEmf = metafile.GetHenhmetafile();
             if (!hEmf.Equals(new IntPtr(0)))
             {
-                int handle = hEmf.ToInt32();
-                int bufferSize = NativeMethods.GetEnhMetaFileBits(handle, 0, null);
-                byte[] buffer = new byte[bufferSize];
-                int success = NativeMethods.GetEnhMetaFileBits(handle, bufferSize, buffer);
-                if (success <= 0)
+                try
                 {
-                    throw new SystemException("Fail");
+                    int bufferSize = NativeMethods.GetEnhMetaFileBits(hEmf, 0, null);
+                    byte[] buffer = new byte[bufferSize];
+                    int success = NativeMethods.GetEnhMetaFileBits(hEmf, bufferSize, buffer);
+                    if (success <= 0)
+                    {
+                        throw new SystemException("Fail");
+                    }
+                    stream.Write(buffer, 0, bufferSize);
                 }
-                stream.Write(buffer, 0, bufferSize);
-                NativeMethods.DeleteEnhMetaFile(hEmf);
+                finally
+                {
+                    NativeMethods.DeleteEnhMetaFile(hEmf);
+                }
             }
         }
         
@@ -44,22 +49,26 @@ namespace WpfToWmf
                 IntPtr hEmfClip = NativeMethods.CopyEnhMetaFile(hEmf, new IntPtr(0));
                 if (!hEmfClip.Equals(new IntPtr(0)))
                 {
+                    bool onClipboard = false;
                     if (NativeMethods.OpenClipboard(((System.Windows.Interop.IWin32Window)clipboardOwnerWindow.OwnerAsWin32()).Handle))
                     {
                         if (NativeMethods.EmptyClipboard())
                         {
-                            // 14 = CF_ENHMETAFILE
-                            NativeMethods.SetClipboardData(14, hEmfClip);
-                            NativeMethods.CloseClipboard();
+                            // 14 = CF_ENHMETAFILE; the clipboard owns the copy once it takes it
+                            onClipboard = !NativeMethods.SetClipboardData(14, hEmfClip).Equals(new IntPtr(0));
                         }
+                        NativeMethods.CloseClipboard();
                     }
+                    if (!onClipboard)
+                        NativeMethods.DeleteEnhMetaFile(hEmfClip);
                 }
                 NativeMethods.DeleteEnhMetaFile(hEmf);
             }
         }
         public static Metafile CreateEmptyMetafile()
         {
-            using (var tempStream = new MemoryStream())
+            // the metafile records into this stream for as long as it lives, so the stream is not disposed here
+            var tempStream = new MemoryStream();
             using (var nullGraphics = System.Drawing.Graphics.FromHwndInternal(IntPtr.Zero))
             {
                 var nullGraphicsHandle = nullGraphics.GetHdc();
