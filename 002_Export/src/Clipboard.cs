@@ -35,7 +35,7 @@ namespace Export
         private static string GetHtmlBody(string[,] table)
         {
             System.Text.StringBuilder htmlFragment = new System.Text.StringBuilder();
-            htmlFragment.AppendLine("<table style = \"font - size:11px; font - family:Verdana\">");
+            htmlFragment.AppendLine("<table style = \"font-size:11px; font-family:Verdana\">");
 
             int rows = table.GetLength(0);
             int columns = table.GetLength(1);
@@ -45,7 +45,7 @@ namespace Export
                 htmlFragment.AppendLine("<tr>");
                 for (int j = 0; j < columns; j++)
                 {
-                    htmlFragment.AppendLine("<td>" + table[i, j] + "</td>");
+                    htmlFragment.AppendLine("<td>" + System.Net.WebUtility.HtmlEncode(table[i, j]) + "</td>");
                 }
                 htmlFragment.AppendLine("</tr>");
             }

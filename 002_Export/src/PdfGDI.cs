@@ -25,7 +25,7 @@ namespace Export
     public class PdfGDI
     {
         // настройка новых шрифтов
-        private XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.WinAnsi);
+        private XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode);
         public double AdjustTextSize { get; set; } = 0.01; // настройка для выбора размеров текста
 
         //Поместить полную страницу на выделенную область
@@ -221,8 +221,12 @@ namespace Export
         private void DrawImage(System.Windows.Controls.Image img)
         {
             System.Windows.Point p = img.TranslatePoint(new System.Windows.Point(0, 0), _element);
+            // a vector image (a DrawingImage) is drawn as the chart is: from a bitmap of the element
+            BitmapSource source = img.Source as BitmapSource ?? (img.Source == null ? null : GetRenderBitmap(img, 600, 600));
+            if (source == null)
+                return;
 
-            using (var image1 = ImageWpfToGDI(img.Source as BitmapSource))
+            using (var image1 = ImageWpfToGDI(source))
             {
                 using (XImage wmimage = XImage.FromGdiPlusImage(image1))
                 {
@@ -263,7 +267,7 @@ namespace Export
             if (sb != null)
             {
                 var c = sb.Color;
-                return XColor.FromArgb((int)(255 * brush.Opacity), c.R, c.G, c.B);
+                return XColor.FromArgb((int)(c.A * brush.Opacity), c.R, c.G, c.B);
             }
             return XColors.White;
         }

@@ -67,6 +67,8 @@ namespace Export
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 _copiesCount = dlg.Document.PrinterSettings.Copies;
+                // the copies are printed page by page in Doc_PrintPage, not by the driver as well
+                dlg.Document.PrinterSettings.Copies = 1;
                 if (dlg.Document.PrinterSettings.PrintRange == PrintRange.SomePages)
                 {
                     if (dlg.Document.PrinterSettings.FromPage <= PageCount)
@@ -112,21 +114,23 @@ namespace Export
         public void ShowPreviewDialog()
         {
             _preview = true;
-            PrintPreviewDialog dlg = new PrintPreviewDialog
+            using (PrintPreviewDialog dlg = new PrintPreviewDialog
             {
                 Document = printDocument,
                 StartPosition = FormStartPosition.CenterParent,
                 WindowState = FormWindowState.Maximized
-            };
-            dlg.PrintPreviewControl.Zoom = 1;
-            var app = System.Windows.Application.Current;
-            if (app != null)
+            })
             {
-                dlg.ShowDialog(new Wpf32Window(app.MainWindow));
-            }
-            else
-            {
-                dlg.ShowDialog();
+                dlg.PrintPreviewControl.Zoom = 1;
+                var app = System.Windows.Application.Current;
+                if (app != null)
+                {
+                    dlg.ShowDialog(new Wpf32Window(app.MainWindow));
+                }
+                else
+                {
+                    dlg.ShowDialog();
+                }
             }
         }
 

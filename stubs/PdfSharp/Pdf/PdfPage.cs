@@ -38,6 +38,7 @@ namespace PdfSharp.Pdf
 
     public enum PdfFontEncoding
     {
-        WinAnsi
+        WinAnsi,
+        Unicode
     }
 }
