@@ -13,7 +13,7 @@ namespace WpfToWmf
         public static void SaveAsEmf(Metafile metafile, Stream stream)
         {
             var hEmf = metafile.GetHenhmetafile();
-            if (!hEmf.Equals(new IntPtr(0)))
+            if (!hEmf.Equals(IntPtr.Zero))
             {
                 try
                 {
@@ -44,10 +44,10 @@ namespace WpfToWmf
         public static void PutEnhMetafileOnClipboard(Metafile metafile, Window clipboardOwnerWindow)
         {
             IntPtr hEmf = metafile.GetHenhmetafile();
-            if (!hEmf.Equals(new IntPtr(0)))
+            if (!hEmf.Equals(IntPtr.Zero))
             {
-                IntPtr hEmfClip = NativeMethods.CopyEnhMetaFile(hEmf, new IntPtr(0));
-                if (!hEmfClip.Equals(new IntPtr(0)))
+                IntPtr hEmfClip = NativeMethods.CopyEnhMetaFile(hEmf, IntPtr.Zero);
+                if (!hEmfClip.Equals(IntPtr.Zero))
                 {
                     bool onClipboard = false;
                     if (NativeMethods.OpenClipboard(((System.Windows.Interop.IWin32Window)clipboardOwnerWindow.OwnerAsWin32()).Handle))
@@ -55,7 +55,7 @@ namespace WpfToWmf
                         if (NativeMethods.EmptyClipboard())
                         {
                             // 14 = CF_ENHMETAFILE; the clipboard owns the copy once it takes it
-                            onClipboard = !NativeMethods.SetClipboardData(14, hEmfClip).Equals(new IntPtr(0));
+                            onClipboard = !NativeMethods.SetClipboardData(14, hEmfClip).Equals(IntPtr.Zero);
                         }
                         NativeMethods.CloseClipboard();
                     }
