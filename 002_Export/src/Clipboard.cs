@@ -16,20 +16,20 @@ namespace Export
 
             string header = string.Format(Version + StartHTML + EndHTML + StartFragment + EndFragment, 0, 0, 0, 0);
 
-            var enconding = System.Text.Encoding.UTF8;
-            int startHtmlCount = enconding.GetByteCount(header);
-            int headCount = enconding.GetByteCount(Head);
-            int middleMountOfBytes = enconding.GetByteCount(htmlFragment);
-            int tailCount = enconding.GetByteCount(Tail);
+            var encoding = System.Text.Encoding.UTF8;
+            int startHtmlCount = encoding.GetByteCount(header);
+            int headCount = encoding.GetByteCount(Head);
+            int fragmentCount = encoding.GetByteCount(htmlFragment);
+            int tailCount = encoding.GetByteCount(Tail);
 
-            var headerBuilder = new System.Text.StringBuilder();
+            var htmlBuilder = new System.Text.StringBuilder();
 
-            headerBuilder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, Version + StartHTML + EndHTML + StartFragment + EndFragment,
-                startHtmlCount, startHtmlCount + headCount + middleMountOfBytes + tailCount, startHtmlCount + headCount, startHtmlCount + headCount + middleMountOfBytes));
+            htmlBuilder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, Version + StartHTML + EndHTML + StartFragment + EndFragment,
+                startHtmlCount, startHtmlCount + headCount + fragmentCount + tailCount, startHtmlCount + headCount, startHtmlCount + headCount + fragmentCount));
 
-            headerBuilder.Append(Head).Append(htmlFragment).Append(Tail);
+            htmlBuilder.Append(Head).Append(htmlFragment).Append(Tail);
 
-            return headerBuilder.ToString();
+            return htmlBuilder.ToString();
         }
 
         private static string GetHtmlBody(string[,] table)

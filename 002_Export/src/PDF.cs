@@ -22,14 +22,14 @@ namespace Export
             return true;
         }
 
-        private static PdfDocument CreatePdf(IEnumerable<FrameworkElement> pages, Thickness pageMargin, bool lanscape)
+        private static PdfDocument CreatePdf(IEnumerable<FrameworkElement> pages, Thickness pageMargin, bool landscape)
         {
             var document = new PdfDocument();
 
             foreach (var el in pages)
             {
                 var page = document.AddPage();
-                page.Orientation = lanscape ? PdfSharp.PageOrientation.Landscape : PdfSharp.PageOrientation.Portrait;
+                page.Orientation = landscape ? PdfSharp.PageOrientation.Landscape : PdfSharp.PageOrientation.Portrait;
                 var draw = new PdfGDI
                 {
                     Margin = pageMargin,
