@@ -95,13 +95,13 @@ namespace Export
         private void DrawChart(CartesianChart chart)
         {
             Point point = chart.TranslatePoint(new Point(0, 0), _element);
-            using (var bitmap1 = GetBitmap(chart, 600, 600))
+            using (var bitmap = GetBitmap(chart, 600, 600))
             {
-                if (bitmap1 != null)
+                if (bitmap != null)
                 {
-                    using (var image1 = XImage.FromGdiPlusImage(bitmap1))
+                    using (var image = XImage.FromGdiPlusImage(bitmap))
                     {
-                        gfx.DrawImage(image1, new XRect(point.X, point.Y, chart.ActualWidth, chart.ActualHeight));
+                        gfx.DrawImage(image, new XRect(point.X, point.Y, chart.ActualWidth, chart.ActualHeight));
                     }
                 }
             }
@@ -129,9 +129,6 @@ namespace Export
 
         public static RenderTargetBitmap GetRenderBitmap(FrameworkElement source, RenderTargetBitmapOptions options)
         {
-            double width = options.DpiX;
-            double height = options.DpiY;
-
             if (source == null)
                 return null;
 
@@ -147,8 +144,8 @@ namespace Export
                 source.Arrange(r);
             }
 
-            RenderTargetBitmap bmp = new RenderTargetBitmap((int)(r.Width * width / 96), (int)(r.Height * height / 96),
-                                                            width, height, System.Windows.Media.PixelFormats.Pbgra32);
+            RenderTargetBitmap bmp = new RenderTargetBitmap((int)(r.Width * options.DpiX / 96), (int)(r.Height * options.DpiY / 96),
+                                                            options.DpiX, options.DpiY, System.Windows.Media.PixelFormats.Pbgra32);
 
             Visual visual;
             if (options.DrawOriginal)
@@ -226,26 +223,26 @@ namespace Export
             if (source == null)
                 return;
 
-            using (var image1 = ImageWpfToGDI(source))
+            using (var image = ImageWpfToGDI(source))
             {
-                using (XImage wmimage = XImage.FromGdiPlusImage(image1))
+                using (XImage xImage = XImage.FromGdiPlusImage(image))
                 {
-                    gfx.DrawImage(wmimage, new XRect(p.X, p.Y, img.ActualWidth, img.ActualHeight));
+                    gfx.DrawImage(xImage, new XRect(p.X, p.Y, img.ActualWidth, img.ActualHeight));
                 }
             }
         }
 
-        private void DrawEllipse(Ellipse Ellipse)
+        private void DrawEllipse(Ellipse ellipse)
         {
-            System.Windows.Point p = Ellipse.TranslatePoint(new System.Windows.Point(0, 0), _element);
-            XPen pen = new XPen(GetColor(Ellipse.Fill), 1);
+            System.Windows.Point p = ellipse.TranslatePoint(new System.Windows.Point(0, 0), _element);
+            XPen pen = new XPen(GetColor(ellipse.Fill), 1);
 
-            this.gfx.DrawEllipse(pen, XBrushes.White, p.X, p.Y, Ellipse.ActualWidth, Ellipse.ActualHeight);
+            this.gfx.DrawEllipse(pen, XBrushes.White, p.X, p.Y, ellipse.ActualWidth, ellipse.ActualHeight);
         }
-        private void DrawPolyline(System.Windows.Shapes.Polyline polyline, XRect PlotRect)
+        private void DrawPolyline(System.Windows.Shapes.Polyline polyline, XRect plotRect)
         {
             var gs = gfx.Save();
-            gfx.IntersectClip(PlotRect);
+            gfx.IntersectClip(plotRect);
 
             System.Windows.Point p = polyline.TranslatePoint(new System.Windows.Point(0, 0), _element);
             XPen pen = new XPen(GetColor(polyline.Stroke), 1);
@@ -290,7 +287,7 @@ namespace Export
             return !color.Equals(XColors.Transparent) && !color.Equals(XColors.White) && !(color.R == 240 && color.G == 240 && color.B == 240);
         }
 
-        private static XParagraphAlignment GetXAligenement(TextAlignment textAlignment)
+        private static XParagraphAlignment GetXAlignment(TextAlignment textAlignment)
         {
             switch (textAlignment)
             {
@@ -340,7 +337,7 @@ namespace Export
             {
                 var textFormatter = new XTextFormatter(gfx)
                 {
-                    Alignment = GetXAligenement(tb.TextAlignment)
+                    Alignment = GetXAlignment(tb.TextAlignment)
                 };
                 textFormatter.DrawString(tb.Text, xfont, XBrushes.Black, xr, XStringFormats.TopLeft);
             }
@@ -360,12 +357,11 @@ namespace Export
             var style = (tb.FontWeight == FontWeights.Bold ? XFontStyle.Bold : XFontStyle.Regular);
             XFont xfont = new XFont(tb.FontFamily.Source, tb.FontSize - AdjustTextSize, style, options);
             double w = gfx.MeasureString(tb.Text, xfont).Width;
-            XRect rect = new XRect(p.X, p.Y, tb.ActualWidth, tb.ActualHeight);
 
-            if (w < rect.Width)
+            if (w < xr.Width)
             {
                 gfx.DrawString(tb.Text,
-                    new XFont(tb.FontFamily.Source, tb.FontSize - AdjustTextSize, style, options),
+                    xfont,
                     XBrushes.Black,
                     xr,
                     new XStringFormat
@@ -379,9 +375,9 @@ namespace Export
             {
                 var textFormatter = new XTextFormatter(gfx)
                 {
-                    Alignment = GetXAligenement(tb.TextAlignment)
+                    Alignment = GetXAlignment(tb.TextAlignment)
                 };
-                textFormatter.DrawString(tb.Text, xfont, XBrushes.Black, rect, XStringFormats.TopLeft);
+                textFormatter.DrawString(tb.Text, xfont, XBrushes.Black, xr, XStringFormats.TopLeft);
             }
         }
         private void DrawLine(System.Windows.Shapes.Line line)
@@ -409,9 +405,9 @@ namespace Export
                 for (int i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(depObj); i++)
                 {
                     var child = System.Windows.Media.VisualTreeHelper.GetChild(depObj, i);
-                    if (child != null && child is T)
+                    if (child is T typedChild)
                     {
-                        yield return (T)child;
+                        yield return typedChild;
                     }
 
                     foreach (T childOfChild in FindVisualChildren<T>(child))
