@@ -1,6 +1,5 @@
 using PdfSharp.Drawing;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows;
 using System.Windows.Forms;
@@ -18,7 +17,7 @@ namespace Export
 
         private short _copiesCount = 1;
         int CurrentPage;
-        private short CopiesPrint;
+        private short CurrentCopy;
         bool _preview = false;
 
         PrintDocument printDocument = new PrintDocument();
@@ -136,7 +135,7 @@ namespace Export
 
         void Doc_BeginPrint(object sender, PrintEventArgs e)
         {
-            CopiesPrint = 1;
+            CurrentCopy = 1;
             if (_preview)
             {
                 CurrentPage = 1;
@@ -161,21 +160,21 @@ namespace Export
                             e.PageSettings.PrintableArea.Height, e.PageSettings.PrintableArea.Width)
                         : new XRect(e.PageSettings.PrintableArea);
 
-                    gfx.TranslateTransform((float)rect.X, (float)rect.Y);
-                    gfx.IntersectClip(new RectangleF((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height));
+                    gfx.TranslateTransform(rect.X, rect.Y);
+                    gfx.IntersectClip(rect);
                 }
 
                 FrameworkElement pg = Pages[CurrentPage - 1];
                 _drawing.FillPage(pg, gfx);
             }
-            if (CopiesPrint == _copiesCount)
+            if (CurrentCopy == _copiesCount)
             {
-                CopiesPrint = 1;
+                CurrentCopy = 1;
                 CurrentPage++;
             }
             else
             {
-                CopiesPrint++;
+                CurrentCopy++;
             }
             e.HasMorePages = CurrentPage <= _endPage;
         }
